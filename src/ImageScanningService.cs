@@ -30,8 +30,8 @@ namespace DocumentScanner
         /// blob calls, and the negative ones to the fixed-field calls.
         /// </summary>
         static int numberIndex { get; } = 1;
-        static int nameIndex { get; } = 2;
-        static int descriptionIndex { get; } = 3;
+        internal static int nameIndex { get; } = 2;
+        internal static int descriptionIndex { get; } = 3;
         static int typeIndex { get; } = 4;
         static int whereUsedIndex { get; } = 5;
         static int imageFileNameIndex { get; } = 6;
