@@ -2,8 +2,9 @@
  * Backs the scan properties dialog. It wraps each incoming page in an ImageData, offers four
  * encoders with png selected first, and holds the name, description and quality that the caller
  * reads after the dialog closes. Rotation replaces the selected page's image with a turned copy,
- * made by converting it to a GDI+ Bitmap and back.
+ * made by converting it to a GDI+ Bitmap and back, and Scan next page adds a page from the scanner.
  */
+using DocumentScanner.Wia;
 using Prism.Commands;
 using Prism.Mvvm;
 using System.Collections.Generic;
@@ -201,7 +202,13 @@ namespace DocumentScanner
 
         public void ScanNextPage() 
         {
-           
+            // One more page from the scanner, added and selected; with no scanner, or an empty
+            // feeder, nothing changes.
+            var page = WIAScanner.ScanPages(1)?.FirstOrDefault();
+            if (page == null) return;
+            var image = new ImageData() { Image = WIAScanner.ToFrame(page) };
+            Images.Add(image);
+            SelectedImage = image;
         }
     }
 }
