@@ -45,8 +45,8 @@ static class Program
         Console.WriteLine($"name: {record.GetFieldString(name, 0)}");
         Console.WriteLine($"description: {record.GetFieldString(description, 0)}");
         Console.WriteLine($"type: {record.GetFieldString(type, 0)}");
-        Console.WriteLine($"date (days since 1900-01-01): {(ushort)record.GetFixedField16(date)}");
-        Console.WriteLine($"time (seconds since midnight, 16 bits): {(ushort)record.GetFixedField16(time)}");
+        Console.WriteLine($"date (days since 1900-01-01): {record.GetFixedField32(date)}");
+        Console.WriteLine($"time (seconds since midnight): {record.GetFixedField32(time)}");
         Console.WriteLine($"size: {record.GetFixedField32(size)} bytes");
         return 0;
     }

@@ -131,10 +131,10 @@ namespace DocumentScanner
             managedMMD.PutField(typeIndex, 0, type);
             DateTime time = DateTime.Now;
             // The date is stored as whole days since the base date in the code, rounded down, and
-            // the time as whole seconds since midnight, both cast to short.
+            // the time as whole seconds since midnight, both stored as 32-bit fields.
             TimeSpan fromStart = time - new DateTime(1900, 1, 1);
-            managedMMD.PutFixedField16(dateIndex, (short)Math.Floor(fromStart.TotalDays));
-            managedMMD.PutFixedField16(timeIndex, (short)time.TimeOfDay.TotalSeconds);
+            managedMMD.PutFixedField32(dateIndex, (int)Math.Floor(fromStart.TotalDays));
+            managedMMD.PutFixedField32(timeIndex, (int)time.TimeOfDay.TotalSeconds);
             managedMMD.PutFixedField32(imageSizeIndex, (int)(long)bytes.Length);
             managedMMD.PutBlob(bytesIndex, 0, bytes);
         }

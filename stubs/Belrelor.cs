@@ -23,11 +23,7 @@ namespace Belrelor
             return fields.TryGetValue((field, occurrence), out string value) ? value : null;
         }
 
-        public void PutFixedField16(int index, short value) => fixedFields[index] = value;
-
         public void PutFixedField32(int index, int value) => fixedFields[index] = value;
-
-        public short GetFixedField16(int index) => (short)GetFixedField32(index);
 
         public int GetFixedField32(int index)
         {

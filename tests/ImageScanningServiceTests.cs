@@ -22,8 +22,8 @@ public class ImageScanningServiceTests
         Assert.Equal("invoice", mmd.GetFieldString(name, 0));
         Assert.Equal("first page", mmd.GetFieldString(description, 0));
         Assert.Equal("png", mmd.GetFieldString(type, 0));
-        Assert.Equal((ushort)(now - new DateTime(1900, 1, 1)).TotalDays, (ushort)mmd.GetFixedField16(date));
-        Assert.InRange((ushort)((int)now.TimeOfDay.TotalSeconds - (ushort)mmd.GetFixedField16(time)), 0, 5);
+        Assert.Equal((int)Math.Floor((now - new DateTime(1900, 1, 1)).TotalDays), mmd.GetFixedField32(date));
+        Assert.InRange((int)now.TimeOfDay.TotalSeconds - mmd.GetFixedField32(time), 0, 5);
         Assert.Equal(5, mmd.GetFixedField32(size));
         var blob = new byte[5];
         mmd.GetBlob(bytes, blob);
