@@ -2,9 +2,9 @@
  * Converts images between GDI+ Bitmap and WPF BitmapSource or BitmapImage, and decides whether a
  * scanned page is blank. Each IsBlank overload turns a detection level or an integer tolerance
  * into a threshold and compares it with the spread value GetStdDev returns. GetStdDev locks the
- * pixel buffer, walks it row by row with a byte step taken from GetBitsPerPixel, and unlocks it
- * before returning. The conversions pass through an in-memory BMP or JPEG encoding, or through a
- * GDI bitmap handle.
+ * pixel buffer, as 24-bit pixels when it has fewer bits, walks it row by row with a byte step
+ * taken from GetBitsPerPixel, and unlocks it before returning. The conversions pass through an
+ * in-memory BMP or JPEG encoding, or through a GDI bitmap handle.
  */
 using System.IO;
 using System.Windows.Media.Imaging;
@@ -142,13 +142,15 @@ namespace DocumentScanner
 
             double stdDev = 0;
 
-            var cloneData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, bitmap.PixelFormat);
+            // Pages of under 24 bits, such as 1-bit and 4-bit scans, are read as 24-bit pixels.
+            bool underThreeBytes = bitmap.GetBitsPerPixel() < 24;
+            var cloneData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, underThreeBytes ? System.Drawing.Imaging.PixelFormat.Format24bppRgb : bitmap.PixelFormat);
             int stride = cloneData.Stride;
 
             IntPtr scan0 = cloneData.Scan0;
-            // 24 bits gives a step of 3 bytes and 32 bits a step of 4, so the fourth byte of a
-            // 32-bit pixel is skipped.
-            byte bytesPerPixel = (byte)(bitmap.GetBitsPerPixel()/8);
+            // 24 bits, and fewer, give a step of 3 bytes and 32 bits a step of 4, so the fourth
+            // byte of a 32-bit pixel is skipped.
+            byte bytesPerPixel = (byte)(underThreeBytes ? 3 : bitmap.GetBitsPerPixel()/8);
 
             unsafe 
             {

@@ -22,10 +22,17 @@ public class BitmapExtensionsTests
     {
         using (var white = Page(Color.White))
         using (var drawn = Page(Color.Black))
+        using (var drawnOneBit = new Bitmap(20, 20, PixelFormat.Format1bppIndexed))
         {
             Assert.True(white.IsBlank());
             Assert.False(drawn.IsBlank());
             Assert.False(drawn.IsBlank(BlankDetectionLevels.VeryHigh));
+            // Each row of the scanned page is white on the left and black on the right.
+            var bits = drawnOneBit.LockBits(new Rectangle(0, 0, 20, 20), ImageLockMode.WriteOnly, PixelFormat.Format1bppIndexed);
+            for (int row = 0; row < 20; row++)
+                System.Runtime.InteropServices.Marshal.Copy(new byte[] { 0xFF, 0xC0, 0 }, 0, bits.Scan0 + row * bits.Stride, 3);
+            drawnOneBit.UnlockBits(bits);
+            Assert.False(drawnOneBit.IsBlank());
         }
     }
 
