@@ -206,7 +206,7 @@ namespace DocumentScanner
                         BitmapFrame img;
                         using (var memoryStream = new MemoryStream(File.ReadAllBytes(openFileDialog.FileName)))
                         {
-                            img = BitmapFrame.Create(memoryStream);
+                            img = BitmapFrame.Create(memoryStream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
                         }
 
                         var frames = new List<BitmapFrame>() { img };

@@ -188,15 +188,19 @@ namespace DocumentScanner
             {
                 // The copy goes through a BMP encoding into a GDI+ Bitmap, is turned there, and
                 // comes back as a new frozen BitmapSource assigned to Image.
-                var bitmap = SelectedImage.Image.ToBitmap();
-                bitmap.RotateFlip(Drawing.RotateFlipType.Rotate270FlipNone);
-                SelectedImage.Image = bitmap.ToBitmapSource();
+                using (var bitmap = SelectedImage.Image.ToBitmap())
+                {
+                    bitmap.RotateFlip(Drawing.RotateFlipType.Rotate270FlipNone);
+                    SelectedImage.Image = bitmap.ToBitmapSource();
+                }
             }
             else 
             {
-                var bitmap = SelectedImage.Image.ToBitmap();
-                bitmap.RotateFlip(Drawing.RotateFlipType.Rotate90FlipNone);
-                SelectedImage.Image = bitmap.ToBitmapSource();
+                using (var bitmap = SelectedImage.Image.ToBitmap())
+                {
+                    bitmap.RotateFlip(Drawing.RotateFlipType.Rotate90FlipNone);
+                    SelectedImage.Image = bitmap.ToBitmapSource();
+                }
             }
         }
 

@@ -192,6 +192,9 @@ namespace DocumentScanner
 
             return stdDev;
         }
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        static extern bool DeleteObject(IntPtr hObject);
+
         public static System.Windows.Media.Imaging.BitmapSource ToBitmapSource(this System.Drawing.Bitmap bitmap)
         {
             var bitmapData = bitmap.GetHbitmap();
@@ -199,6 +202,8 @@ namespace DocumentScanner
             // Copies the GDI bitmap handle into a WPF source; Int32Rect.Empty takes the whole
             // image rather than a sub-rectangle.
             var source = Imaging.CreateBitmapSourceFromHBitmap(bitmapData, IntPtr.Zero, System.Windows.Int32Rect.Empty, sizeOptions);
+            // The source holds its own copy, so the GDI handle is released.
+            DeleteObject(bitmapData);
             // Freezing makes the source read-only and usable from threads other than the one that
             // created it.
             source.Freeze();
@@ -241,12 +246,13 @@ namespace DocumentScanner
 
             using (MemoryStream outStream = new MemoryStream())
             {
-                // The source is encoded as a single-frame BMP, and GDI+ reads the Bitmap back from
-                // that stream.
+                // The source is encoded as a single-frame BMP, GDI+ reads it back from that stream,
+                // and the Bitmap is copied so that it no longer needs the stream.
                 BitmapEncoder enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(bitmapSource));
                 enc.Save(outStream);
-                bitmap = new System.Drawing.Bitmap(outStream);
+                using (var decoded = new System.Drawing.Bitmap(outStream))
+                    bitmap = new System.Drawing.Bitmap(decoded);
             }
 
             return bitmap;
