@@ -70,7 +70,7 @@ namespace DocumentScanner
                 var encoder = vm.SelectedEncoding.Encoder;
                 if (encoder is JpegBitmapEncoder jpeg)
                 {
-                    jpeg.QualityLevel = (int)vm.QualityLevel;
+                    jpeg.QualityLevel = vm.QualityLevel;
                 }
 
                 foreach (var im in vm.Images)
@@ -135,7 +135,7 @@ namespace DocumentScanner
             TimeSpan fromStart = time - new DateTime(1900, 1, 1);
             managedMMD.PutFixedField32(dateIndex, (int)Math.Floor(fromStart.TotalDays));
             managedMMD.PutFixedField32(timeIndex, (int)time.TimeOfDay.TotalSeconds);
-            managedMMD.PutFixedField32(imageSizeIndex, (int)(long)bytes.Length);
+            managedMMD.PutFixedField32(imageSizeIndex, bytes.Length);
             managedMMD.PutBlob(bytesIndex, 0, bytes);
         }
 
@@ -180,13 +180,7 @@ namespace DocumentScanner
                 // A null or empty stored type falls back to png before the scan starts.
                 string imageType = managedMMD.GetFieldString(typeIndex, 0) ?? "png";
                 if (imageType == "") imageType = "png";
-                try
-                {
-                    return WIAScanner.DoScan(imageType, managedMMD, qualityLevel, showOptions);
-                }
-                finally
-                {
-                }
+                return WIAScanner.DoScan(imageType, managedMMD, qualityLevel, showOptions);
             });
         }
 
