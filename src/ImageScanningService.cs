@@ -43,12 +43,12 @@ namespace DocumentScanner
         // drel codes
         static int docRel { get; } = 1;
 
-        internal static bool ShowOptions(Belrelor.ManagedMMD mmd, IEnumerable<BitmapFrame> pages, int intialQuality, string imageType)
+        internal static bool ShowOptions(Belrelor.ManagedMMD mmd, IEnumerable<BitmapFrame> pages, int initialQuality, string imageType)
         {
             var vm = new ScanPropertiesDialogViewModel(pages);
             // The setter ignores values outside 1 to 100, which leaves the quality at its previous
             // value, 0 on a new view model.
-            vm.QualityLevel = intialQuality;
+            vm.QualityLevel = initialQuality;
 
             // The requested type is matched case-insensitively against the encoding names png,
             // bmp, jpg and tiff; a miss keeps png, the first entry. Example: an imported .JPG
@@ -60,9 +60,9 @@ namespace DocumentScanner
                     StringComparison.InvariantCultureIgnoreCase));
                 if (encode != null) vm.SelectedEncoding = encode;
             }
-            var xDialog = new ScanPropertiesDialog();
-            xDialog.DataContext = vm;
-            var dr = xDialog.ShowDialog();
+            var dialog = new ScanPropertiesDialog();
+            dialog.DataContext = vm;
+            var dr = dialog.ShowDialog();
             if (dr == true)
             {
                 // Each call builds a new view model and so new encoders, so the frames added below

@@ -144,10 +144,10 @@ namespace DocumentScanner
 
             // Pages of under 24 bits, such as 1-bit and 4-bit scans, are read as 24-bit pixels.
             bool underThreeBytes = bitmap.GetBitsPerPixel() < 24;
-            var cloneData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, underThreeBytes ? System.Drawing.Imaging.PixelFormat.Format24bppRgb : bitmap.PixelFormat);
-            int stride = cloneData.Stride;
+            var bitmapData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, underThreeBytes ? System.Drawing.Imaging.PixelFormat.Format24bppRgb : bitmap.PixelFormat);
+            int stride = bitmapData.Stride;
 
-            IntPtr scan0 = cloneData.Scan0;
+            IntPtr scan0 = bitmapData.Scan0;
             // 24 bits, and fewer, give a step of 3 bytes and 32 bits a step of 4, so the fourth
             // byte of a 32-bit pixel is skipped.
             byte bytesPerPixel = (byte)(underThreeBytes ? 3 : bitmap.GetBitsPerPixel()/8);
@@ -188,7 +188,7 @@ namespace DocumentScanner
 
             // Another LockBits on this bitmap fails while the lock is held, so it is released
             // before returning.
-            bitmap.UnlockBits(cloneData);
+            bitmap.UnlockBits(bitmapData);
 
             return stdDev;
         }
@@ -197,13 +197,13 @@ namespace DocumentScanner
 
         public static System.Windows.Media.Imaging.BitmapSource ToBitmapSource(this System.Drawing.Bitmap bitmap)
         {
-            var bitmapData = bitmap.GetHbitmap();
+            var hBitmap = bitmap.GetHbitmap();
             var sizeOptions = BitmapSizeOptions.FromEmptyOptions();
             // Copies the GDI bitmap handle into a WPF source; Int32Rect.Empty takes the whole
             // image rather than a sub-rectangle.
-            var source = Imaging.CreateBitmapSourceFromHBitmap(bitmapData, IntPtr.Zero, System.Windows.Int32Rect.Empty, sizeOptions);
+            var source = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, sizeOptions);
             // The source holds its own copy, so the GDI handle is released.
-            DeleteObject(bitmapData);
+            DeleteObject(hBitmap);
             // Freezing makes the source read-only and usable from threads other than the one that
             // created it.
             source.Freeze();

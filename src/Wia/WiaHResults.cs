@@ -150,14 +150,14 @@ namespace DocumentScanner.Wia
         /// <summary>
         /// Gets the description.
         /// </summary>
-        /// <param name="comExcetion">The COM excetion.</param>
+        /// <param name="comException">The COM exception.</param>
         /// <returns></returns>
-        public static string GetDescription(COMException comExcetion)
+        public static string GetDescription(COMException comException)
         {
             // The exception's HResult is the key, so a COMException with HResult -2145320958, the
             // PaperJam value, gets the paper jam message. A null argument throws
             // NullReferenceException before any lookup.
-            if (errorDescriptions.TryGetValue(comExcetion.HResult, out string description))
+            if (errorDescriptions.TryGetValue(comException.HResult, out string description))
             {
                 return description;
             }
