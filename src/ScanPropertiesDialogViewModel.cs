@@ -129,7 +129,7 @@ namespace DocumentScanner
         }
 
         /// <summary>
-        /// Gets a collection of <see cref="ImageData"/> that holds the origianl image and its state.
+        /// Gets a collection of <see cref="ImageData"/> that holds the original image and its state.
         /// </summary>
         /// <value>
         /// The images.

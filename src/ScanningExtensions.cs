@@ -34,7 +34,7 @@ namespace DocumentScanner
         }
 
         /// <summary>
-        /// Checks if the provided image is blank with the specificed blank detection level.
+        /// Checks if the provided image is blank with the specified blank detection level.
         /// </summary>
         /// <param name="bitmap"></param>
         /// <param name="level"></param>

@@ -93,7 +93,7 @@ namespace DocumentScanner
         }
 
         /// <summary>
-        /// Applies the chages into the scanner device.
+        /// Applies the changes to the scanner device.
         /// </summary>
         public abstract void Apply();
     }

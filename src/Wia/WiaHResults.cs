@@ -17,7 +17,7 @@ namespace DocumentScanner.Wia
     public static class WiaHResults
     {
         /// <summary>
-        /// The device ís busy. Close any apps that are using this device or wait for it to finish and then try again.
+        /// The device is busy. Close any apps that are using this device or wait for it to finish and then try again.
         /// </summary>
         public static readonly int Busy = unchecked((int)0x80210006);
 
