@@ -197,11 +197,7 @@ namespace DocumentScanner
                     // offers no PDF entry, but a typed file name can still reach here.
                     if (!openFileDialog.FileName.EndsWith("pdf"))
                     {
-                        BitmapFrame img;
-                        using (var memoryStream = new MemoryStream(File.ReadAllBytes(openFileDialog.FileName)))
-                        {
-                            img = BitmapFrame.Create(memoryStream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
-                        }
+                        var img = WIAScanner.ToFrame(File.ReadAllBytes(openFileDialog.FileName));
 
                         var frames = new List<BitmapFrame>() { img };
                         // The extension without its dot becomes the preferred type. A file with no

@@ -143,14 +143,15 @@ namespace DocumentScanner
             double stdDev = 0;
 
             // Pages of under 24 bits, such as 1-bit and 4-bit scans, are read as 24-bit pixels.
-            bool underThreeBytes = bitmap.GetBitsPerPixel() < 24;
+            byte bitsPerPixel = bitmap.GetBitsPerPixel();
+            bool underThreeBytes = bitsPerPixel < 24;
             var bitmapData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, underThreeBytes ? System.Drawing.Imaging.PixelFormat.Format24bppRgb : bitmap.PixelFormat);
             int stride = bitmapData.Stride;
 
             IntPtr scan0 = bitmapData.Scan0;
             // 24 bits, and fewer, give a step of 3 bytes and 32 bits a step of 4, so the fourth
             // byte of a 32-bit pixel is skipped.
-            byte bytesPerPixel = (byte)(underThreeBytes ? 3 : bitmap.GetBitsPerPixel()/8);
+            byte bytesPerPixel = (byte)(underThreeBytes ? 3 : bitsPerPixel/8);
 
             unsafe 
             {
